@@ -1,0 +1,9 @@
+using Microsoft.Xna.Framework;
+namespace SeaWolf
+{
+
+    class ParticleSettings
+    {
+        public float maxSize = 0.2f;
+    }
+}
