@@ -638,7 +638,6 @@ namespace SeaWolf
 
         void CheckForMissilesHittingBoats()
         {
-            Missile myMissle;
             int intPoints;
             int intRandom;
             bool blnTryAgain;
@@ -650,21 +649,19 @@ namespace SeaWolf
                 {
                     foreach (Missile curMissle in myMissiles)
                     {
-                        myMissle = curMissle;
-
-                        if (Math.Abs(myMissle.X() - curBoat.X()) < curBoat.XHitRange())
+                        if (Math.Abs(curMissle.X() - curBoat.X()) < curBoat.XHitRange())
                         {
-                            if (Math.Abs(myMissle.Z() - curBoat.Z()) < 0.5)
+                            if (Math.Abs(curMissle.Z() - curBoat.Z()) < 0.5)
                             {
-                                myMissle.WasHit = true;
-                                curBoat.BoatWasHit(myMissle.X());
+                                curMissle.WasHit = true;
+                                curBoat.BoatWasHit(curMissle.X());
 
 
                                 if (curBoat.BoatType() == 7)
                                 {
                                     //This boat is a ship.  Add the explosion layers
 
-                                    AddExplottion(myMissle.GetWorld().Translation);
+                                    AddExplottion(curMissle.GetWorld().Translation);
 
                                 }
 
@@ -773,15 +770,13 @@ namespace SeaWolf
                 {
                     foreach (Missile curMissle in myMissiles)
                     {
-                        myMissle = curMissle;
-
-                        if (Math.Abs(myMissle.X() - curLightHouse.X()) < 0.5)
+                        if (Math.Abs(curMissle.X() - curLightHouse.X()) < 0.5)
                         {
-                            if (Math.Abs(myMissle.Z() - curLightHouse.Z()) < 0.5)
+                            if (Math.Abs(curMissle.Z() - curLightHouse.Z()) < 0.5)
                             {
-                                myMissle.WasHit = true;
+                                curMissle.WasHit = true;
                                 curLightHouse.LightHouseWasHit();
-                                AddExplottion(myMissle.GetWorld().Translation);
+                                AddExplottion(curMissle.GetWorld().Translation);
                                 EX5.Play();
                                 intScore += 10;
                             }
