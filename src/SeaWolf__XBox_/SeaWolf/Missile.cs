@@ -56,7 +56,7 @@ namespace SeaWolf
             MyX = 0f;
             MyZ = 0f;
 
-            radians = ((double)System.Math.PI * myAngle / 180f);
+            radians = System.Math.PI * myAngle / 180f;
 
             MyX = (float)System.Math.Sin(radians) * 0.7f;
             MyZ = (float)System.Math.Cos(radians) * -1f * 0.7f;
